@@ -44,6 +44,7 @@ public class Client : MonoBehaviour
         if (beer._ingredient1 == Ingredient.NONE && beer._ingredient2 == Ingredient.NONE && beer._ingredient3 == Ingredient.NONE)
         {
             beer._ingredient1 = (Ingredient)Random.Range(0, 5);
+            spriteRendererFirst.sprite = spriteArray[(int)beer._ingredient1];
         }
 
         initTime = Time.time;

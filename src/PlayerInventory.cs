@@ -85,9 +85,8 @@ public class PlayerInventory : MonoBehaviour
             if (other.GetComponent<SetIngredient>() != null && movementController.enabled && ingredient != Ingredient.NONE)
             {
                 other.GetComponent<SetIngredient>().SetIngrediente(ingredient);
-                // Cleared before the log, so the log always prints NONE.
-                ingredient = Ingredient.NONE;
                 Debug.Log("Player placed " + (ingredient).ToString());
+                ingredient = Ingredient.NONE;
                 anim.SetTrigger("Interact");
                 anim.SetBool("isHolding", false);
                 movementController.enabled = false;
