@@ -117,7 +117,7 @@ public static class BarScene
 		var popUpSprite = Make("PopUp sprite", 0, 2, 0, popUp);
 		popUpSprite.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "Press space" };
 		Add<PopUp>(popUp, "sprite", popUpSprite);
-		Make("Traveller", 14, 0.5f, 0).AddComponent<SimpleMultiplayerPlayer>();
+		Make("Traveller", 14, 1, 0).AddComponent<SimpleMultiplayerPlayer>();
 
 		Engine.Load(scene.ToArray());
 	}

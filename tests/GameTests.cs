@@ -63,6 +63,17 @@ public class GameTests
 		}
 	}
 
+	/// <summary>Brews these, pours the beer and hands it to the customer.</summary>
+	static void Serve(Component player, Client client, params Ingredient[] ingredients)
+	{
+		Brew(player, ingredients);
+		WalkTo(player, "Tap");
+		Press();
+		Wait();
+		WalkTo(player, client.transform.position);
+		Press();
+	}
+
 	/// <summary>What a customer's order shows.</summary>
 	static Ingredient[] Order(Client client) => new[] { client.spriteRendererFirst, client.spriteRendererSecond, client.spriteRendererThird }.Select(r => Enum.Parse<Ingredient>(r.sprite.name)).ToArray();
 
@@ -160,12 +171,7 @@ public class GameTests
 		Press();
 		Assert.Equal(0, UIManager.instance.points);
 
-		Brew(player, Order(client).Where(i => i != NONE).ToArray());
-		WalkTo(player, "Tap");
-		Press();
-		Wait();
-		WalkTo(player, client.transform.position);
-		Press();
+		Serve(player, client, Order(client).Where(i => i != NONE).ToArray());
 		Assert.Equal(100, UIManager.instance.points);
 		Assert.True(Playing("burp1") || Playing("burp2"));
 		Assert.False(client.transform.GetChild(0).gameObject.activeSelf || client.transform.GetChild(3).gameObject.activeSelf);
@@ -174,12 +180,7 @@ public class GameTests
 		Assert.NotSame(client.gameObject, manager._clients[spot]);
 
 		client = Object.FindObjectOfType<Client>();
-		Brew(player, Enum.GetValues<Ingredient>().First(i => !Order(client).Contains(i)));
-		WalkTo(player, "Tap");
-		Press();
-		Wait();
-		WalkTo(player, client.transform.position);
-		Press();
+		Serve(player, client, Enum.GetValues<Ingredient>().First(i => !Order(client).Contains(i)));
 		Assert.Equal(80, UIManager.instance.points);
 		Assert.True(Playing("ew_boy") || Playing("ew_girl"));
 	}
