@@ -14,11 +14,14 @@ public static class BarScene
 {
 	static List<GameObject> scene;
 
-	/// <summary>Sets fields the way the Inspector does, private [SerializeField] ones too: name, value, name, value…</summary>
+	/// <summary>A field of the target's script, private [SerializeField] ones too.</summary>
+	public static FieldInfo Field(object target, string name) => target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+	/// <summary>Sets fields the way the Inspector does: name, value, name, value…</summary>
 	public static T Set<T>(T target, params object[] fields)
 	{
 		for (int i = 0; i < fields.Length; i += 2)
-			target.GetType().GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, fields[i + 1]);
+			Field(target, (string)fields[i]).SetValue(target, fields[i + 1]);
 		return target;
 	}
 
@@ -100,9 +103,10 @@ public static class BarScene
 
 		// Prototype pieces.
 		var mash = Make("Mash", -14, 0, 0);
-		Add<Renderer>(mash, "material", new Material { name = "Wood", color = new Color(0.6f, 0.4f, 0.2f, 1) });
+		var wood = new Color(0.6f, 0.4f, 0.2f, 1);
+		Add<Renderer>(mash, "material", new Material { name = "Wood", color = wood });
 		mash.AddComponent<SphereCollider>();
-		var interactible = Add<MakeItemIteractible>(mash, "mat", new Material { name = "Wood", color = new Color(0.6f, 0.4f, 0.2f, 1) },
+		var interactible = Add<MakeItemIteractible>(mash, "mat", new Material { name = "Wood", color = wood },
 			"tmpMat", new Material { name = "Highlight", color = new Color(1, 1, 0, 1) });
 		var slider = Make("Slider", 0, 0, 0);
 		slider.AddComponent<Slider>();

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,7 +15,7 @@ public class GameTests
 {
 	public GameTests() => BarScene.Load();
 
-	static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+	static T Get<T>(object target, string field) => (T)BarScene.Field(target, field).GetValue(target);
 
 	static void Run(string lines) => Array.ForEach(lines.Split('\n'), BarScene.Run);
 
