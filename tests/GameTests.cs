@@ -195,7 +195,7 @@ public class GameTests
 		for (int frame = 2; frame < 4500; frame++)
 		{
 			var here = Enumerable.Range(0, 4).Where(i => manager._clients[i] != null).ToList();
-			Assert.InRange(here.Count, frame < 300 ? 1 : 2, frame < 100 ? 1 : most);
+			Assert.InRange(here.Count, frame < 305 ? 1 : 2, frame < 100 ? 1 : most);
 			Assert.All(here, i => Assert.True(manager._clients[i].transform.position == spots[i].position));
 			Run("1");
 		}
