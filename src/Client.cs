@@ -58,6 +58,7 @@ public class Client : MonoBehaviour
     /// </summary>
     public void CheckBeer(Cerveza playerBeer)
     {
+        initTime = Mathf.Infinity;
         if (playerBeer._ingredient1 == beer._ingredient1 || playerBeer._ingredient2 == beer._ingredient1 || playerBeer._ingredient3 == beer._ingredient1)
         {
             if (playerBeer._ingredient1 == beer._ingredient2 || playerBeer._ingredient2 == beer._ingredient2 || playerBeer._ingredient3 == beer._ingredient2)
@@ -132,7 +133,7 @@ public class Client : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Fires once: initTime becomes Infinity afterwards so the condition stays false.
+        // Fires once and not after serving: initTime becomes Infinity so the condition stays false.
         if (Time.time >= (initTime + LifeTime))
         {
             Debug.Log("Musho tiempo me voi");

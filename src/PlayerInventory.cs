@@ -104,6 +104,8 @@ public class PlayerInventory : MonoBehaviour
                 movementController.enabled = false;
                 anim.SetTrigger("Interact");
                 anim.SetBool("isHolding", true);
+                ingredient = Ingredient.NONE;
+                DestroyHeldItem();
                 HoldItem(cervezaPrefab);
                 Invoke("EnablePlayerMovement", 3);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -62,14 +63,16 @@ public class GameTests
 		}
 	}
 
-	/// <summary>Brews these, pours the beer and hands it to the customer.</summary>
-	static void Serve(Component player, Client client, params Ingredient[] ingredients)
+	/// <summary>Brews these, pours the beer and hands it to the customer once it has secondsLeft or less to wait.</summary>
+	static void Serve(Component player, Client client, Ingredient[] ingredients, float secondsLeft = float.PositiveInfinity)
 	{
 		Brew(player, ingredients);
 		WalkTo(player, "Tap");
 		Press();
 		Wait();
 		WalkTo(player, client.transform.position);
+		while (Time.time < Get<float>(client, "initTime") + Get<float>(client, "LifeTime") - secondsLeft)
+			Run("1");
 		Press();
 	}
 
@@ -77,6 +80,12 @@ public class GameTests
 	static Ingredient[] Order(Client client) => new[] { client.spriteRendererFirst, client.spriteRendererSecond, client.spriteRendererThird }.Select(r => Enum.Parse<Ingredient>(r.sprite.name)).ToArray();
 
 	static bool Playing(string name) => AudioManager.instance.IsPlaying(name);
+
+	/// <summary>Draws NONE for every pick of an order's ingredient.</summary>
+	class NoneOrders : System.Random
+	{
+		public override int Next(int minValue, int maxValue) => maxValue == 6 ? (int)NONE : base.Next(minValue, maxValue);
+	}
 
 	[Fact]
 	public void StartJoinsEachPluggedPadOnce()
@@ -145,9 +154,14 @@ public class GameTests
 		var player = Join();
 		var pot = Object.FindObjectOfType<SetIngredient>();
 		Brew(player, PUERRO, BAMBU);
+		WalkTo(player, "MALTA station");
+		Press();
+		Wait();
 		WalkTo(player, "Tap");
 		Press();
 		Assert.Equal(Beer(PUERRO, BAMBU, NONE), Get<Cerveza>(player, "cerveza"));
+		Assert.Equal(NONE, Get<Ingredient>(player, "ingredient"));
+		Assert.Equal("Beer mug(Clone)", GameObject.Find("Hand").transform.GetChild(0).gameObject.name);
 		Assert.True(Playing("fill_beer"));
 		Assert.Null(pot.firstRenderer.sprite);
 		Assert.Equal(Beer(NONE, NONE, NONE), Get<Cerveza>(pot, "cerveza"));
@@ -164,6 +178,8 @@ public class GameTests
 		var player = Join();
 		var manager = Object.FindObjectOfType<ClientManager>();
 		Run("1");
+		// One customer at a time, so that no other runs out of time in this test.
+		manager.maxClients = 0;
 		var client = Object.FindObjectOfType<Client>();
 		var spot = Get<int>(client, "id");
 		WalkTo(player, client.transform.position);
@@ -179,9 +195,11 @@ public class GameTests
 		Assert.NotSame(client.gameObject, manager._clients[spot]);
 
 		client = Object.FindObjectOfType<Client>();
-		Serve(player, client, Enum.GetValues<Ingredient>().First(i => !Order(client).Contains(i)));
+		Serve(player, client, new[] { Enum.GetValues<Ingredient>().First(i => !Order(client).Contains(i)) }, 1);
 		Assert.Equal(80, UIManager.instance.points);
 		Assert.True(Playing("ew_boy") || Playing("ew_girl"));
+		Wait();
+		Assert.Equal(80, UIManager.instance.points);
 	}
 
 	[Fact]
@@ -190,8 +208,14 @@ public class GameTests
 		var manager = Object.FindObjectOfType<ClientManager>();
 		var most = manager.maxClients;
 		var spots = Get<Transform[]>(manager, "_spawnPoints");
+		// The first customer's three picks all come out NONE, so its first slot is drawn again.
+		var random = typeof(UnityEngine.Random).GetField("random", BindingFlags.NonPublic | BindingFlags.Static);
+		random.SetValue(null, new NoneOrders());
 		Run("2");
+		random.SetValue(null, new System.Random());
 		var first = Object.FindObjectOfType<Client>();
+		Assert.Equal(new[] { Get<Cerveza>(first, "beer")._ingredient1, NONE, NONE }, Order(first));
+		Assert.NotEqual(NONE, Order(first)[0]);
 		for (int frame = 2; frame < 4500; frame++)
 		{
 			var here = Enumerable.Range(0, 4).Where(i => manager._clients[i] != null).ToList();
