@@ -36,9 +36,7 @@ public class TmpMachacaButtons : MonoBehaviour
         }
 
         // Projects the world position to the screen so the slider follows it each frame.
-        Vector3 hola = Camera.main.WorldToScreenPoint(pos.transform.position);
-
-        slide.transform.position = hola;
+        slide.transform.position = Camera.main.WorldToScreenPoint(pos.transform.position);
         
     }
 }
