@@ -8,7 +8,7 @@ public class UIManager : MonoBehaviour
 {
     [HideInInspector]
     public int points;
-    GameObject canvas;
+    GameObject pointsText;
     public static UIManager instance;
 
     void Awake()
@@ -27,13 +27,13 @@ public class UIManager : MonoBehaviour
     void Start()
     {
         // Needs a scene object named "Points" with a TextMeshProUGUI.
-        canvas = GameObject.Find("Points");
+        pointsText = GameObject.Find("Points");
     }
 
     // Update is called once per frame
     void Update()
     {
-        canvas.GetComponent<TextMeshProUGUI>().text = "Points: " + points;
+        pointsText.GetComponent<TextMeshProUGUI>().text = "Points: " + points;
     }
 
     /// <summary>
