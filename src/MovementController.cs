@@ -11,15 +11,15 @@ public class MovementController : MonoBehaviour
     private float horizontal;
     private float vertical;
     private int id;
-    CharacterController movementController;
+    CharacterController characterController;
     public ParticleSystem running;
 
     void Awake()
     {
-        movementController = gameObject.GetComponent<CharacterController>();
+        characterController = gameObject.GetComponent<CharacterController>();
         anim = gameObject.GetComponent<Animator>();
         // Raises the capsule centre one unit so it sits above the pivot.
-        movementController.center = new Vector3(0, 1, 0);
+        characterController.center = new Vector3(0, 1, 0);
     }
 
     // Update is called once per frame
@@ -28,7 +28,7 @@ public class MovementController : MonoBehaviour
         // Both axes are negated to map stick direction to world direction for this camera.
         Vector3 movement = Vector3.forward * -vertical + Vector3.right * -horizontal;
         Vector3 mov = (movement * moveSpeed) * Time.deltaTime;
-        movementController.Move(mov);
+        characterController.Move(mov);
 
         if (mov != new Vector3(0, 0, 0))
         {
