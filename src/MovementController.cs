@@ -30,7 +30,7 @@ public class MovementController : MonoBehaviour
         Vector3 mov = (movement * moveSpeed) * Time.deltaTime;
         characterController.Move(mov);
 
-        if (mov != new Vector3(0, 0, 0))
+        if (mov != Vector3.zero)
         {
             anim.SetBool("isRunning", true);
             running.Play();
