@@ -73,7 +73,7 @@ public class PlayerInventory : MonoBehaviour
                     Destroy(heldItem);
                 }
                 this.SetIngredient(other.GetComponent<CollectIngredient>().GetIngredient());
-                Debug.Log("Player collected " + (ingredient).ToString());
+                Debug.Log("Player collected " + ingredient.ToString());
                 anim.SetTrigger("Interact");
                 anim.SetBool("isHolding", true);
                 // Movement stays disabled 3 seconds, then EnablePlayerMovement restores it.
@@ -85,7 +85,7 @@ public class PlayerInventory : MonoBehaviour
             if (other.GetComponent<SetIngredient>() != null && movementController.enabled && ingredient != Ingredient.NONE)
             {
                 other.GetComponent<SetIngredient>().SetIngrediente(ingredient);
-                Debug.Log("Player placed " + (ingredient).ToString());
+                Debug.Log("Player placed " + ingredient.ToString());
                 ingredient = Ingredient.NONE;
                 anim.SetTrigger("Interact");
                 anim.SetBool("isHolding", false);
@@ -100,7 +100,7 @@ public class PlayerInventory : MonoBehaviour
             {
                 SetCerveza(other.GetComponent<CollectBeer>().GetCerveza());
                 other.GetComponent<CollectBeer>().ResetCazuela();
-                Debug.Log("Player collected cerveza de " + (cerveza._ingredient1).ToString() + " " + (cerveza._ingredient2).ToString() + " " + (cerveza._ingredient3).ToString());
+                Debug.Log("Player collected cerveza de " + cerveza._ingredient1.ToString() + " " + cerveza._ingredient2.ToString() + " " + cerveza._ingredient3.ToString());
                 movementController.enabled = false;
                 anim.SetTrigger("Interact");
                 anim.SetBool("isHolding", true);
