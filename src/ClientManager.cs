@@ -32,7 +32,7 @@ public class ClientManager : MonoBehaviour
         tmpGameObject.GetComponent<Client>().SetId(indexSpawnPoints);
         _clients[indexSpawnPoints] = tmpGameObject;
         maxClients--;
-        // The int-free float Range is inclusive, so +1 widens the upper bound; e.g. min 2, max 5
+        // The float Range is inclusive, so +1 widens the upper bound; e.g. min 2, max 5
         // gives 2 to 6 seconds.
         timeNextClient = Random.Range(minTime, maxTime + 1);
         instantiateTime = Time.time;
